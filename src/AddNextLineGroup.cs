@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class AddNextLineGroup : MonoBehaviour {
+
+	public LineGroup[] lineGroups;
+
+	public void DoIt() {
+		for (int i = 0; i < lineGroups.Length; i++) {
+			for (int j = 0; j < lineGroups[i].lines.Count; j++) {
+				LineGroupGate[] gates = new LineGroupGate[1];
+				LineGroupGate gate1 = new LineGroupGate();
+				if (i + 1 < lineGroups.Length) {
+					gate1.lineGroup = lineGroups[i+1];
+				}
+				gates[0] = gate1;
+				lineGroups[i].lines[j].nextLineGroups = gates;
+			}
+		}
+	}
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PyramidBubble : MonoBehaviour {
+
+    public TMPro.TMP_Text commentary;
+}
