@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ITimable {
+
+	float time { get; }
+}
