@@ -98,7 +98,8 @@ public static class Program {
 		TMP_Text content = speechGroup.content;
 		switch (words[0]) {
 			case "wait":
-				for (float time = 0.05f; time < float.Parse(words[1]); time += 0.1f) {
+				float seconds = float.Parse(words[1]);
+				for (float time = 0.05f; time < seconds; time += 0.1f) {
 					Engine.Frame(0.1f);
 				}
 				break;
