@@ -41,6 +41,9 @@ public class Line : MonoBehaviour, ITimable {
 		for (int i = 0; i < replacablePhrases.Count; i++) {
 			Phrase phrase = replacablePhrases[i];
 			int indexOf = richText.IndexOf(phrase.textFromLine);
+			if (indexOf < 0) {
+				continue;
+			}
 			int end = indexOf + phrase.textFromLine.Length;
 			phrase.currentVariation.seen = true;
 

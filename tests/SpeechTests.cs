@@ -133,7 +133,7 @@ public class SpeechTests {
 
 	[Fact]
 	public void ParseLineLinksEachPhraseInItsWordingAndFillsRememberedVars() {
-		Line line = Say("$name likes apples and pears", MakePhrase("apples"), MakePhrase("pears"));
+		Line line = Say("$name likes apples and pears", MakePhrase("apples"), MakePhrase("pears"), MakePhrase("$name"));
 		line.Initialize();
 		line.replacablePhrases[0].currentVariation = new PhraseVariation() { text = "figs" };
 		line.ParseLine(Vars("$name", "Ann"));
