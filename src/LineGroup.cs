@@ -55,7 +55,7 @@ public class LineGroup : MonoBehaviour {
 		return true;
 	}
 
-	public void ResetSeenVariations() {
+	public void ResetSeenLines() {
 		foreach (Line line in lines) {
 			line.seen = false;
 		}

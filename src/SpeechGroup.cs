@@ -24,7 +24,7 @@ public class SpeechGroup : MonoBehaviour {
 		if (group != null) {
 			pyramidBubble.commentary.text = group.pyramidAdvice;
 			if (group.AllLinesSeen()) {
-				group.ResetSeenVariations();
+				group.ResetSeenLines();
 			}
 			currentLine = group.GetRandomLine();
 		}
