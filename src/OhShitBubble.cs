@@ -97,8 +97,8 @@ public class OhShitBubble : MonoBehaviour {
 		}
 		
 		currentGuess = readout.text.Trim();
-		foreach (string correctPhrases in currentOhShitLine.correctPhrases) {
-			if (correctPhrases.Trim() == currentGuess) {
+		foreach (string correctPhrase in currentOhShitLine.correctPhrases) {
+			if (correctPhrase.Trim() == currentGuess) {
 				correct = true;
 				break;
 			}
