@@ -8,11 +8,11 @@ public class AddNextLineGroup : MonoBehaviour {
 		for (int i = 0; i < lineGroups.Length; i++) {
 			for (int j = 0; j < lineGroups[i].lines.Count; j++) {
 				LineGroupGate[] gates = new LineGroupGate[1];
-				LineGroupGate gate1 = new LineGroupGate();
+				LineGroupGate gate = new LineGroupGate();
 				if (i + 1 < lineGroups.Length) {
-					gate1.lineGroup = lineGroups[i+1];
+					gate.lineGroup = lineGroups[i+1];
 				}
-				gates[0] = gate1;
+				gates[0] = gate;
 				lineGroups[i].lines[j].nextLineGroups = gates;
 			}
 		}
